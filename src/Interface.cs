@@ -1,0 +1,116 @@
+using System;
+using System.Net.Sockets;
+using System.Net.NetworkInformation;
+using System.IO;
+using System.Runtime.InteropServices;
+using Newtonsoft.Json.Linq;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace RussianPostTracking
+{
+    /// <summary>
+    /// Console front end: toggles the console window through a tray icon and reads the
+    /// label/tracking-number file.
+    /// </summary>
+    public class Interface
+    {
+        [DllImport("user32.dll")]
+        static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
+
+        [DllImport("kernel32.dll", ExactSpelling = true)]
+        static extern IntPtr GetConsoleWindow();
+
+        public enum DateType
+        {
+            Name = 0,
+            Barcode
+        }
+        public string[] Gets(Barcode brc, DateType dt)
+        {
+            string[] d = new string[] { };
+            if (dt == DateType.Name)
+            {
+                d = brc.name;
+            }
+            else if (dt == DateType.Barcode)
+            {
+                d = brc.barcode;
+            }
+            return d;
+        }
+        NotifyIcon Notify = null;
+        /// <summary>
+        /// The icon lives on its own thread running a message loop, so clicks are handled while the
+        /// caller keeps working. The 2-second sleep gives that thread time to assign Notify before
+        /// ShowBallownTip uses it.
+        /// </summary>
+        public void NewNotifyIcon(string title, Icon icon, EventHandler ev)
+        {
+            Thread th = new Thread(delegate ()
+            {
+                Notify = new NotifyIcon();
+                Notify.Click += new EventHandler(NotifyIcon_ShowClose);
+                Notify.Text = title;
+                Notify.Icon = icon;
+                Notify.Visible = true;
+                Application.Run();
+            });
+            th.Start();
+
+            Thread.Sleep(2000);
+        }
+        bool show = true;
+        /// <summary>
+        /// The first click hides the console (0), the next shows it (1); show tracks which comes
+        /// next.
+        /// </summary>
+        public void NotifyIcon_ShowClose(object sender, EventArgs e)
+        {
+            if(show)
+                ShowWindow(GetConsoleWindow(), 0);
+            else
+                ShowWindow(GetConsoleWindow(), 1);
+
+            show = !show; 
+
+        }
+        public void ShowBallownTip(int timeout, string title, string text, ToolTipIcon tp)
+        {
+            Notify.ShowBalloonTip(timeout, title, text, tp);
+        }
+
+        public void PrintMess(string date)
+        {
+            Console.WriteLine(date);
+        }
+
+		/// <summary>
+		/// Each line must hold label, symbol, number, e.g. "Box=RA123" gives name "Box", barcode
+		/// "RA123". A line without the symbol, including a trailing empty line, throws
+		/// IndexOutOfRangeException. A missing file gives null.
+		/// </summary>
+		public Barcode ReadFilesBarcode(string file, char symbol = '=')
+		{
+			Barcode d = new Barcode();
+			string fileread = "";
+			if (File.Exists(file))
+			{
+				fileread = File.ReadAllText(file);
+			}
+			else return null;
+			// Splitting only on '\n' leaves any '\r' at the end of the barcode.
+			string[] names = new string[fileread.Split('\n').Length];
+			string[] barcodes = new string[fileread.Split('\n').Length];
+			for (int i = 0; i < fileread.Split('\n').Length; i++)
+			{
+				names[i] = fileread.Split('\n')[i].Split(symbol)[0];
+				barcodes[i] = fileread.Split('\n')[i].Split(symbol)[1];
+			}
+			d.name = names;
+			d.barcode = barcodes;
+			return d;
+		}
+    }
+}
