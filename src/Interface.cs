@@ -88,7 +88,7 @@ namespace RussianPostTracking
 
 		/// <summary>
 		/// Each line must hold label, symbol, number, e.g. "Box=RA123" gives name "Box", barcode
-		/// "RA123". A line without the symbol, including a trailing empty line, throws
+		/// "RA123". Empty lines are skipped; a line without the symbol throws
 		/// IndexOutOfRangeException. A missing file gives null.
 		/// </summary>
 		public Barcode ReadFilesBarcode(string file, char symbol = '=')
@@ -100,13 +100,14 @@ namespace RussianPostTracking
 				fileread = File.ReadAllText(file);
 			}
 			else return null;
-			// Splitting only on '\n' leaves any '\r' at the end of the barcode.
-			string[] names = new string[fileread.Split('\n').Length];
-			string[] barcodes = new string[fileread.Split('\n').Length];
-			for (int i = 0; i < fileread.Split('\n').Length; i++)
+			// Splitting on both '\r' and '\n' takes Windows and Unix line ends alike.
+			string[] lines = fileread.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			string[] names = new string[lines.Length];
+			string[] barcodes = new string[lines.Length];
+			for (int i = 0; i < lines.Length; i++)
 			{
-				names[i] = fileread.Split('\n')[i].Split(symbol)[0];
-				barcodes[i] = fileread.Split('\n')[i].Split(symbol)[1];
+				names[i] = lines[i].Split(symbol)[0];
+				barcodes[i] = lines[i].Split(symbol)[1];
 			}
 			d.name = names;
 			d.barcode = barcodes;
