@@ -90,9 +90,9 @@ namespace RussianPostTracking
                         returndata["list"][0]["trackingItem"]["title"].ToString(),
                         null, null, null, null
             };
-            // An empty history renders as "" here, and the event slots 7–10 then become empty
+            // A null or empty history has no values here, and the event slots 7–10 then become empty
             // strings rather than null.
-            if (returndata["list"][0]["trackingItem"]["trackingHistoryItemList"].ToString() != "")
+            if (returndata["list"][0]["trackingItem"]["trackingHistoryItemList"].HasValues)
             {
                 string[] list1 = new string[4]
             {

@@ -51,7 +51,7 @@ namespace RussianPostTracking
             Thread th = new Thread(delegate ()
             {
                 Notify = new NotifyIcon();
-                Notify.Click += new EventHandler(NotifyIcon_ShowClose);
+                Notify.Click += ev;
                 Notify.Text = title;
                 Notify.Icon = icon;
                 Notify.Visible = true;

@@ -47,7 +47,7 @@ namespace RussianPostTracking.Tests
                     JObject ev = new JObject();
                     foreach (string f in new[] { "cityName", "date", "description", "humanStatus" })
                         ev[f] = f + " " + b;
-                    item["trackingHistoryItemList"] = b == "EMPTY" ? JValue.CreateNull() : (JToken)new JArray(ev);
+                    item["trackingHistoryItemList"] = b == "EMPTY" ? JValue.CreateNull() : b == "NONE" ? new JArray() : (JToken)new JArray(ev);
                     byte[] body = Encoding.UTF8.GetBytes(new JObject { ["list"] = new JArray(new JObject { ["trackingItem"] = item }) }.ToString());
                     ctx.Response.OutputStream.Write(body, 0, body.Length);
                     ctx.Response.Close();
@@ -55,7 +55,7 @@ namespace RussianPostTracking.Tests
             }) { IsBackground = true }.Start();
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
 
-            Barcode brc = new Barcode(new[] { "Box", "Cable" }, new[] { "RA123", "EMPTY" });
+            Barcode brc = new Barcode(new[] { "Box", "Cable", "Pen" }, new[] { "RA123", "EMPTY", "NONE" });
             TrackData td = ConnectTracking.ConnectToPochta(brc, 0);
             Assert.Equal("RA123", ParsingTracking.GetData(td, ParsingTracking.DataType.Barcode));
             foreach (ParsingTracking.DataType dt in Enum.GetValues(typeof(ParsingTracking.DataType)))
@@ -66,6 +66,8 @@ namespace RussianPostTracking.Tests
             Assert.Equal("title EMPTY", ParsingTracking.GetData(td, ParsingTracking.DataType.title));
             Assert.Equal("", ParsingTracking.GetData(td, ParsingTracking.DataType.cityName));
             Assert.Equal("", ParsingTracking.GetData(td, ParsingTracking.DataType.humanStatus));
+            td = ConnectTracking.ConnectToPochta(brc, 2);
+            Assert.Equal("", ParsingTracking.GetData(td, ParsingTracking.DataType.cityName));
             service.Stop();
         }
     }
