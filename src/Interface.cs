@@ -44,7 +44,7 @@ namespace RussianPostTracking
         /// <summary>
         /// The icon lives on its own thread running a message loop, so clicks are handled while the
         /// caller keeps working. The 2-second sleep gives that thread time to assign Notify before
-        /// ShowBallownTip uses it.
+        /// ShowBalloonTip uses it.
         /// </summary>
         public void NewNotifyIcon(string title, Icon icon, EventHandler ev)
         {
@@ -76,7 +76,7 @@ namespace RussianPostTracking
             show = !show; 
 
         }
-        public void ShowBallownTip(int timeout, string title, string text, ToolTipIcon tp)
+        public void ShowBalloonTip(int timeout, string title, string text, ToolTipIcon tp)
         {
             Notify.ShowBalloonTip(timeout, title, text, tp);
         }

@@ -24,7 +24,7 @@ namespace RussianPostTracking
                 inf.PrintMess(names[i]);
                 foreach (ParsingTracking.DataType dt in Enum.GetValues(typeof(ParsingTracking.DataType)))
                     inf.PrintMess(dt + ": " + ParsingTracking.GetData(td, dt));
-                inf.ShowBallownTip(5000, names[i], ParsingTracking.GetData(td, ParsingTracking.DataType.humanStatus), ToolTipIcon.Info);
+                inf.ShowBalloonTip(5000, names[i], ParsingTracking.GetData(td, ParsingTracking.DataType.humanStatus), ToolTipIcon.Info);
             }
             Application.Run();
         }
