@@ -22,19 +22,19 @@ namespace RussianPostTracking
         [DllImport("kernel32.dll", ExactSpelling = true)]
         static extern IntPtr GetConsoleWindow();
 
-        public enum DateType
+        public enum DataType
         {
             Name = 0,
             Barcode
         }
-        public string[] Gets(Barcode brc, DateType dt)
+        public string[] Gets(Barcode brc, DataType dt)
         {
             string[] d = new string[] { };
-            if (dt == DateType.Name)
+            if (dt == DataType.Name)
             {
                 d = brc.name;
             }
-            else if (dt == DateType.Barcode)
+            else if (dt == DataType.Barcode)
             {
                 d = brc.barcode;
             }
@@ -81,9 +81,9 @@ namespace RussianPostTracking
             Notify.ShowBalloonTip(timeout, title, text, tp);
         }
 
-        public void PrintMess(string date)
+        public void PrintMess(string message)
         {
-            Console.WriteLine(date);
+            Console.WriteLine(message);
         }
 
 		/// <summary>

@@ -17,7 +17,7 @@ namespace RussianPostTracking
                 return;
             }
             inf.NewNotifyIcon("Russian Post Tracking", SystemIcons.Application, inf.NotifyIcon_ShowClose);
-            string[] names = inf.Gets(brc, Interface.DateType.Name);
+            string[] names = inf.Gets(brc, Interface.DataType.Name);
             for (int i = 0; i < names.Length; i++)
             {
                 TrackData td = ConnectTracking.ConnectToPochta(brc, i);

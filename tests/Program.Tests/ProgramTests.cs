@@ -19,8 +19,8 @@ namespace RussianPostTracking.Tests
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "Box=RA123\r\nBooks=80091\r\n");
             Barcode brc = inf.ReadFilesBarcode(file);
-            Assert.Equal(new[] { "Box", "Books" }, inf.Gets(brc, Interface.DateType.Name));
-            Assert.Equal(new[] { "RA123", "80091" }, inf.Gets(brc, Interface.DateType.Barcode));
+            Assert.Equal(new[] { "Box", "Books" }, inf.Gets(brc, Interface.DataType.Name));
+            Assert.Equal(new[] { "RA123", "80091" }, inf.Gets(brc, Interface.DataType.Barcode));
             File.Delete(file);
             Assert.Null(inf.ReadFilesBarcode(file));
         }
