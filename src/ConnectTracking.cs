@@ -1,6 +1,4 @@
 using System.Net;
-using System.Net.Sockets;
-using System.Net.NetworkInformation;
 using System.IO;
 using Newtonsoft.Json.Linq;
 namespace RussianPostTracking

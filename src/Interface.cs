@@ -1,9 +1,6 @@
 using System;
-using System.Net.Sockets;
-using System.Net.NetworkInformation;
 using System.IO;
 using System.Runtime.InteropServices;
-using Newtonsoft.Json.Linq;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;

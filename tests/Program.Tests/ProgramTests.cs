@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
-using RussianPostTracking;
 using Xunit;
 
 namespace RussianPostTracking.Tests
